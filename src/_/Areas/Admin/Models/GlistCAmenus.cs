@@ -122,7 +122,7 @@ namespace OneMore.Areas.Admin.Models
                         var pdy = pod.MenuMx.FirstOrDefault(pm => pm.ActionCode == action);
                         if (pdy == null)
                         {
-                            rm.MenuMx.Add(rma);
+                            pod.MenuMx.Add(rma);
                         }
 
                     }
@@ -257,7 +257,7 @@ namespace OneMore.Areas.Admin.Models
                         var pdy = pod.MenuMx.FirstOrDefault(pm => pm.ActionCode == action);
                         if (pdy == null)
                         {
-                            rm.MenuMx.Add(rma);
+                            pod.MenuMx.Add(rma);
                         }
 
                     }
@@ -397,7 +397,7 @@ namespace OneMore.Areas.Admin.Models
                         var pdy = pod.MenuMx.FirstOrDefault(pm => pm.ActionCode == action);
                         if (pdy == null)
                         {
-                            rm.MenuMx.Add(rma);
+                            pod.MenuMx.Add(rma);
                         }
 
                     }
