@@ -20,8 +20,6 @@ namespace OneMore.Areas.Admin.Models
             //名 也加到list集合中
             foreach (System.Type t in assembly.GetTypes())
             {
-                var name = t.FullName.ToLower();
-
                 types.Add(t);
             }
 
@@ -146,8 +144,6 @@ namespace OneMore.Areas.Admin.Models
             //名 也加到list集合中
             foreach (System.Type t in assembly.GetTypes())
             {
-                var name = t.FullName.ToLower();
-
                 types.Add(t);
             }
 
@@ -281,8 +277,6 @@ namespace OneMore.Areas.Admin.Models
             //名 也加到list集合中
             foreach (System.Type t in assembly.GetTypes())
             {
-                var name = t.FullName.ToLower();
-
                 types.Add(t);
             }
 
