@@ -75,9 +75,7 @@ namespace OneMore.Areas.Admin.Models
 
                     if (action.Contains("<") || action.Contains(">")) continue;
 
-                    bool bl = true;
-
-                    bl = false;
+                    bool bl = false;
 
                     var attributes = memberInfo.GetCustomAttributes(typeof(DescriperAttribute), false);
 
@@ -199,9 +197,7 @@ namespace OneMore.Areas.Admin.Models
 
                     if (action.Contains("<") || action.Contains(">")) continue;
 
-                    bool bl = true;
-
-                    bl = false;
+                    bool bl = false;
 
                     var attributes = memberInfo.GetCustomAttributes(typeof(DescriperAttribute), false);
 
@@ -333,9 +329,7 @@ namespace OneMore.Areas.Admin.Models
 
                     if (action.Contains("<") || action.Contains(">")) continue;
 
-                    bool bl = true;
-
-                    bl = false;
+                    bool bl = false;
 
                     var attributes = memberInfo.GetCustomAttributes(typeof(DescriperAttribute), false);
 
